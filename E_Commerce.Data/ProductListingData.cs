@@ -1,0 +1,16 @@
+namespace E_Commerce.Data
+{
+    public class ProductListingData
+    {
+        public int ProductDefinitionId { get; set; }
+        public string ProductDefinitionName { get; set; }
+        public string ProductDefinitionExplanation { get; set; }
+        public string ProductDefinitionCode { get; set; }
+        public string Barcode { get; set; }
+        public decimal ProductDefinitionPrice { get; set; }
+        public decimal ProductDefinitionExPrice { get; set; }
+        public decimal ProductDefinitionTaxRate { get; set; }
+        public bool ProductDefinitionIsValid { get; set; }
+        public int ProductDefinitionStock { get; set; }
+    }
+}

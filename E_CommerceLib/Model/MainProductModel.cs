@@ -1,0 +1,7 @@
+namespace E_CommerceLib.Model
+{
+    public class MainProductModel
+    {
+        public string ProductBarcode { get; set; }
+    }
+}

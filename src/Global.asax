@@ -1,0 +1,1 @@
+<%@ Application Inherits="E_Commerce_Backoffice.MvcApplication" Language="C#" %>
