@@ -7,6 +7,7 @@ ROOT=$PWD
 DATA=$ROOT/.data/${1:-main}
 [ "$1" = test ] && rm -rf "$DATA"
 mkdir -p "$DATA"
+mkdir -p src/Content/Crude_Photo
 dotnet build src -v q -nologo
 if [ ! -d "$DATA/db" ]; then
     mariadb-install-db --user=root --datadir="$DATA/db" --auth-root-authentication-method=normal > "$DATA/db.log"

@@ -12,7 +12,7 @@ namespace E_CommerceLib.Controller
     {
         public static List<ProductListingData> GetProductList()
         {
-            return Db.Query("SELECT Id, Name, Explanation, Code, Barcode, Price, ExPrice, TaxRate, IsValid, Stock FROM ProductDefinition ORDER BY Id", r => new ProductListingData
+            return Db.Query("SELECT Id, Name, Explanation, Code, Barcode, Price, ExPrice, TaxRate, IsValid, Stock FROM ProductDefinition ORDER BY Id DESC", r => new ProductListingData
             {
                 ProductDefinitionId = r.GetInt32(0),
                 ProductDefinitionName = r.GetString(1),

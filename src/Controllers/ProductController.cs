@@ -323,7 +323,7 @@ namespace E_Commerce_Backoffice.Controllers
                 if (imageFile != null && imageFile.ContentLength > 0)
                 {
                     string fileName = Extension.SafeText(productModel.ProductDefinitionName) + ".jpg";
-                    string path = Path.Combine("D://inetpub//belritia.com//backoffice.belritia.com//Content//ProductImage", fileName);
+                    string path = Path.Combine(Server.MapPath("~/Content/ProductImage"), fileName);
 
                     if (Directory.Exists(path))
                         System.IO.File.Delete(path);
@@ -364,12 +364,12 @@ namespace E_Commerce_Backoffice.Controllers
 
             foreach (string currentfile in Directory.EnumerateFiles(filepath))
             {
-                barcode = currentfile.Split('\\').Last().Split('.')[0];
+                barcode = Path.GetFileName(currentfile).Split('.')[0];
                 string productName = E_CommerceLib.Controller.ProductController.getProductNameByBarcode(barcode);
                 pModel = new ProductModel();
                 pModel.ProductDefinitionName = productName;
                 pModel.MainProductModel.ProductBarcode = barcode;
-                pModel.ProductDefinitionImagePath = currentfile.Split('\\').Last();
+                pModel.ProductDefinitionImagePath = Path.GetFileName(currentfile);
                 images.Add(pModel);
             }
 
@@ -384,7 +384,7 @@ namespace E_Commerce_Backoffice.Controllers
             string _tempImageName = "";
             try
             {
-                string crudePhotoFolder = @"D://inetpub//belritia.com//backoffice.belritia.com//Content//Crude_Photo//";
+                string crudePhotoFolder = Server.MapPath("~/Content/Crude_Photo/");
                 string pathUploadFile = crudePhotoFolder + filePath;
 
                 if (string.IsNullOrEmpty(filePath) || !IsInsideFolder(crudePhotoFolder, pathUploadFile))
@@ -405,14 +405,14 @@ namespace E_Commerce_Backoffice.Controllers
                 if (!string.IsNullOrEmpty(_tempImageName))
                 {
                     var fileName = Extension.SafeText(_tempImageName) + ".jpg";
-                    string path = @"D://inetpub//belritia.com//backoffice.belritia.com//Content//ProductImage//" + fileName;
+                    string path = Server.MapPath("~/Content/ProductImage/") + fileName;
 
                     if (System.IO.File.Exists(path))
                         System.IO.File.Delete(path);
 
                     using (Bitmap bimg = new System.Drawing.Bitmap(pathUploadFile))
                     {
-                        bimg.Save(@"D://inetpub//belritia.com//backoffice.belritia.com//Content//ProductImage//" + fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        bimg.Save(Server.MapPath("~/Content/ProductImage/") + fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
                         bimg.Dispose();
 
                         if (System.IO.File.Exists(pathUploadFile) && _tempImageName.Length > 0)
