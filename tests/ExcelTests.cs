@@ -62,5 +62,19 @@ namespace E_Commerce_Backoffice.Tests
             Assert.Contains("fiyatı boş ge", Upload(workbook));
             Assert.Contains("UploadExcel", File.ReadAllText(Path.Combine(Src, "error.log")));
         }
+
+        [Fact]
+        public void ImportWithAPriceThatIsNoNumberChangesNothing()
+        {
+            Workbook workbook = Workbook.ReadFile(Export());
+            Sheet sheet = workbook.Sheets[0];
+            int id = int.Parse(sheet[2, 0].Value.ToString()), last = 3;
+            while (sheet[last + 1, 1].Value != null) last++;
+            decimal price = new ProductController().GetProductDefinition(id).ProductDefinitionPrice;
+            sheet[2, 5].Value = 1234.5;
+            sheet[last, 5].Value = "on iki";
+            Assert.Contains("hata meydana geldi", Upload(workbook));
+            Assert.Equal(price, new ProductController().GetProductDefinition(id).ProductDefinitionPrice);
+        }
     }
 }

@@ -47,6 +47,7 @@ namespace E_Commerce_Backoffice.Tests
         {
             Assert.Contains("deme tamam", Get("/Order/OrderDetail/6"));
             Assert.Contains("İptal edildi", Get("/Order/CancelSaleDetail?saleDetailId=12&saleId=6"));
+            Assert.Contains("<span id=\"total\">5398.80</span>", Get("/Order/ReloadOrderSummary?saleId=3"));
             string summary = Get("/Order/ReloadOrderSummary?saleId=6");
             Assert.Contains("<span id=\"total\">199.90</span>", summary);
             Assert.Contains("<span id=\"remaining\">-349.00</span>", summary);

@@ -95,9 +95,10 @@ namespace E_Commerce_Backoffice.Controllers
         public ActionResult ReloadOrderSummary(int saleId)
         {
             OrderModel orderModel = new OrderModel();
-            if (Session["OrderInformartion"] != null)
+            if (Session["OrderInformartion"] != null && (Session["OrderInformartion"] as MainSaleModel).Sale.Id == saleId)
             {
                 orderModel.orderInformation = Session["OrderInformartion"] as MainSaleModel;
+                Session.Remove("OrderInformartion");
             }
             else
             {

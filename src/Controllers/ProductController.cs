@@ -13,6 +13,7 @@ using System.Web.Mvc;
 using Kendo.Mvc.Extensions;
 using System.IO;
 using System.Drawing;
+using System.Transactions;
 
 namespace E_Commerce_Backoffice.Controllers
 {
@@ -241,6 +242,7 @@ namespace E_Commerce_Backoffice.Controllers
             int rowIndex = 0;
             int id = 0;
             string errorMessage = "";
+            using (TransactionScope transaction = new TransactionScope())
             try
             {
                 if (excelFile != null && excelFile.ContentLength > 0)
@@ -303,13 +305,14 @@ namespace E_Commerce_Backoffice.Controllers
 
                         rowIndex++;
                     }
+                    transaction.Complete();
+                    TempData["Success_Mesaage"] = "İşleminiz başarılı bir şekilde gerçekeşti";
                 }
-                TempData["Success_Mesaage"] = "İşleminiz başarılı bir şekilde gerçekeşti";
             }
             catch (Exception e)
             {
                 Extension.Log(e, "UploadExcel");
-                TempData["Error_Mesaage"] = errorMessage;
+                TempData["Error_Mesaage"] = string.IsNullOrEmpty(errorMessage) ? "İşlem sırasında bir hata meydana geldi." : errorMessage;
             }
 
             return View("Index");
@@ -325,14 +328,13 @@ namespace E_Commerce_Backoffice.Controllers
                     string fileName = Extension.SafeText(productModel.ProductDefinitionName) + ".jpg";
                     string path = Path.Combine(Server.MapPath("~/Content/ProductImage"), fileName);
 
-                    if (Directory.Exists(path))
+                    if (System.IO.File.Exists(path))
                         System.IO.File.Delete(path);
 
                     imageFile.SaveAs(path);
                     E_CommerceLib.Controller.ProductController.SaveProductImagePath(productModel.ProductDefinitionId, fileName);
+                    TempData["Success_Mesaage"] = productModel.ProductDefinitionName + " ürünü için resim ekleme işleminiz başarılı bir şekilde gerçekleşti.";
                 }
-
-                TempData["Success_Mesaage"] = productModel.ProductDefinitionName + " ürünü için resim ekleme işleminiz başarılı bir şekilde gerçekleşti.";
             }
             catch (Exception e)
             {
