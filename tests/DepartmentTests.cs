@@ -29,7 +29,7 @@ namespace E_Commerce_Backoffice.Tests
             int id = Save(0, "Ayakkabı", false);
             Assert.Contains("{\"id\":" + id + ",\"Name\":\"Ayakkabı\"", Get("/Department/GetDepartmentData"));
             Assert.Equal(id, Save(id, "Bot", true));
-            Assert.Equal("Bot", CategoryController.GetDepartmetById(id).Name);
+            Assert.Equal("Bot", CategoryController.GetDepartmentById(id).Name);
         }
 
         [Fact]
@@ -39,10 +39,10 @@ namespace E_Commerce_Backoffice.Tests
             Get("/Department/changeDepartment?mainId=" + id + "&parentId=2");
             Assert.Contains("{\"id\":" + id + ",", Get("/Department/GetDepartmentData/2"));
             Save(id, "Sırt Çantası", false);
-            Assert.Equal(2, CategoryController.GetDepartmetById(id).ParentDepartmentId);
-            Assert.Equal("Giyim > Kadın > Sırt Çantası", CategoryController.GetDeparmentNameHierarchy(id, "Sırt Çantası"));
+            Assert.Equal(2, CategoryController.GetDepartmentById(id).ParentDepartmentId);
+            Assert.Equal("Giyim > Kadın > Sırt Çantası", CategoryController.GetDepartmentNameHierarchy(id, "Sırt Çantası"));
             Save(id, "Sırt Çantası", true);
-            Assert.Null(CategoryController.GetDepartmetById(id).ParentDepartmentId);
+            Assert.Null(CategoryController.GetDepartmentById(id).ParentDepartmentId);
         }
 
         [Fact]

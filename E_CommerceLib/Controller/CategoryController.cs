@@ -22,7 +22,7 @@ namespace E_CommerceLib.Controller
             return departments;
         }
 
-        public static Department GetDepartmetById(int id)
+        public static Department GetDepartmentById(int id)
         {
             return GetDepartments().FirstOrDefault(d => d.Id == id);
         }
@@ -33,7 +33,7 @@ namespace E_CommerceLib.Controller
         }
 
         // the name with its parents' names before it: "Giyim > Kadın > Elbise"
-        public static string GetDeparmentNameHierarchy(int id, string name)
+        public static string GetDepartmentNameHierarchy(int id, string name)
         {
             List<Department> departments = GetDepartments();
             Department department = departments.FirstOrDefault(d => d.Id == id);

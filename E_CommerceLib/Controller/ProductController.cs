@@ -74,8 +74,8 @@ namespace E_CommerceLib.Controller
 
         public static string GetProductDepartmentName(int id)
         {
-            Department department = CategoryController.GetDepartmetById(GetProductDepartmentId(id));
-            return department == null ? "" : CategoryController.GetDeparmentNameHierarchy(department.Id, department.Name);
+            Department department = CategoryController.GetDepartmentById(GetProductDepartmentId(id));
+            return department == null ? "" : CategoryController.GetDepartmentNameHierarchy(department.Id, department.Name);
         }
 
         public static void SaveProductImagePath(int id, string fileName)

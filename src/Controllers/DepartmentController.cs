@@ -19,7 +19,7 @@ namespace E_Commerce_Backoffice.Controllers
             DepartmentModel model = new DepartmentModel();
             if (Id != -1)
             {
-                Department department = CategoryController.GetDepartmetById(Id);
+                Department department = CategoryController.GetDepartmentById(Id);
                 if (department != null)
                 {
                     model.DepartmentId = department.Id;
@@ -52,9 +52,9 @@ namespace E_Commerce_Backoffice.Controllers
                 result = CategoryController.AddDepartment(model);
             }
             if (result > 0)
-                TempData["Success_Mesaage"] = "İşleminiz başarılı bir şekilde gerçekeşti";
+                TempData["Success_Message"] = "İşleminiz başarılı bir şekilde gerçekeşti";
             else
-                TempData["Error_Mesaage"] = "işlem sırasında bir hata meydana geldi";
+                TempData["Error_Message"] = "işlem sırasında bir hata meydana geldi";
             return RedirectToAction("DepartmentDetail", new { Id = result });
         }
 

@@ -88,17 +88,17 @@ namespace E_Commerce_Backoffice.Controllers
             sc.GetOrderInformation(saleId);
             orderModel.orderInformation = sc.OrderInformation;
             orderModel.paymentAction = orderModel.getPaymentAction(orderModel.orderInformation.RemainingAmount);
-            Session["OrderInformartion"] = orderModel.orderInformation;
+            Session["OrderInformation"] = orderModel.orderInformation;
             return PartialView("POrderProductList", orderModel);
         }
 
         public ActionResult ReloadOrderSummary(int saleId)
         {
             OrderModel orderModel = new OrderModel();
-            if (Session["OrderInformartion"] != null && (Session["OrderInformartion"] as MainSaleModel).Sale.Id == saleId)
+            if (Session["OrderInformation"] != null && (Session["OrderInformation"] as MainSaleModel).Sale.Id == saleId)
             {
-                orderModel.orderInformation = Session["OrderInformartion"] as MainSaleModel;
-                Session.Remove("OrderInformartion");
+                orderModel.orderInformation = Session["OrderInformation"] as MainSaleModel;
+                Session.Remove("OrderInformation");
             }
             else
             {

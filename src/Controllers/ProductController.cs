@@ -80,7 +80,7 @@ namespace E_Commerce_Backoffice.Controllers
 
             Workbook workbook = Workbook.ReadFile(Server.MapPath("~/Content/excel/product_template.xlsx"));
             Sheet firstSheet = workbook.Sheets[0];
-            Sheet secondtSheet = workbook.Sheets[1];
+            Sheet secondSheet = workbook.Sheets[1];
 
             firstSheet[0, 0].Value = "SARI";
             firstSheet[0, 1].Value = "RENKLİ";
@@ -168,15 +168,15 @@ namespace E_Commerce_Backoffice.Controllers
             //ilk sheet bitti
 
             //ikinci sheet
-            secondtSheet[0, 0].Value = "DEPARTMAN ID";
-            CellStyle styleSecondFirst = secondtSheet[0, 0].Style;
+            secondSheet[0, 0].Value = "DEPARTMAN ID";
+            CellStyle styleSecondFirst = secondSheet[0, 0].Style;
             styleSecondFirst.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
-            secondtSheet[0, 1].Value = "DEPARTMAN ADI";
-            CellStyle styleSecondSecond = secondtSheet[0, 1].Style;
+            secondSheet[0, 1].Value = "DEPARTMAN ADI";
+            CellStyle styleSecondSecond = secondSheet[0, 1].Style;
             styleSecondSecond.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
@@ -215,15 +215,15 @@ namespace E_Commerce_Backoffice.Controllers
             rowIndex = 1; 
             foreach (Department department in departmentList)
             {
-                secondtSheet[rowIndex, 0].Value = department.Id;
-                CellStyle style = secondtSheet[rowIndex, 0].Style;
+                secondSheet[rowIndex, 0].Value = department.Id;
+                CellStyle style = secondSheet[rowIndex, 0].Style;
                 style.Fill = new CellFill
                 {
                     Pattern = FillPattern.Solid,
                     Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
                 };
                 if (!string.IsNullOrEmpty(department.Name))
-                    secondtSheet[rowIndex, 1].Value = CategoryController.GetDeparmentNameHierarchy(department.Id, department.Name);
+                    secondSheet[rowIndex, 1].Value = CategoryController.GetDepartmentNameHierarchy(department.Id, department.Name);
 
                 rowIndex++;
             }
@@ -306,13 +306,13 @@ namespace E_Commerce_Backoffice.Controllers
                         rowIndex++;
                     }
                     transaction.Complete();
-                    TempData["Success_Mesaage"] = "İşleminiz başarılı bir şekilde gerçekeşti";
+                    TempData["Success_Message"] = "İşleminiz başarılı bir şekilde gerçekeşti";
                 }
             }
             catch (Exception e)
             {
                 Extension.Log(e, "UploadExcel");
-                TempData["Error_Mesaage"] = string.IsNullOrEmpty(errorMessage) ? "İşlem sırasında bir hata meydana geldi." : errorMessage;
+                TempData["Error_Message"] = string.IsNullOrEmpty(errorMessage) ? "İşlem sırasında bir hata meydana geldi." : errorMessage;
             }
 
             return View("Index");
@@ -333,13 +333,13 @@ namespace E_Commerce_Backoffice.Controllers
 
                     imageFile.SaveAs(path);
                     E_CommerceLib.Controller.ProductController.SaveProductImagePath(productModel.ProductDefinitionId, fileName);
-                    TempData["Success_Mesaage"] = productModel.ProductDefinitionName + " ürünü için resim ekleme işleminiz başarılı bir şekilde gerçekleşti.";
+                    TempData["Success_Message"] = productModel.ProductDefinitionName + " ürünü için resim ekleme işleminiz başarılı bir şekilde gerçekleşti.";
                 }
             }
             catch (Exception e)
             {
                 
-                TempData["Error_Mesaage"] = "İşlem sırasında bir hata meydana geldi.";
+                TempData["Error_Message"] = "İşlem sırasında bir hata meydana geldi.";
                 Extension.Log(e, "UploadImage");
             }
 
