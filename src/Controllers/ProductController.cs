@@ -89,78 +89,67 @@ namespace E_Commerce_Backoffice.Controllers
 
             //ilk sheet
             firstSheet[1, 0].Value = "ID";
-            CellStyle styleFirst = firstSheet[1, 0].Style;
-            styleFirst.Fill = new CellFill
+            firstSheet[1, 0].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 1].Value = "ÜRÜN ADI";
-            CellStyle styleSecond = firstSheet[1, 1].Style;
-            styleSecond.Fill = new CellFill
+            firstSheet[1, 1].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 2].Value = "ÜRÜN AÇIKLAMASI";
-            CellStyle styleThird = firstSheet[1, 2].Style;
-            styleThird.Fill = new CellFill
+            firstSheet[1, 2].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 3].Value = "ÜRÜN KODU";
-            CellStyle styleFourt = firstSheet[1, 3].Style;
-            styleFourt.Fill = new CellFill
+            firstSheet[1, 3].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 4].Value = "BARKOD";
-            CellStyle styleFift = firstSheet[1, 4].Style;
-            styleFift.Fill = new CellFill
+            firstSheet[1, 4].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 5].Value = "FİYAT";
-            CellStyle styleSixth = firstSheet[1, 5].Style;
-            styleSixth.Fill = new CellFill
+            firstSheet[1, 5].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 6].Value = "İNDİRİMLİ FİYAT";
-            CellStyle styleSeven = firstSheet[1, 6].Style;
-            styleSeven.Fill = new CellFill
+            firstSheet[1, 6].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 7].Value = "KDV ORANI";
-            CellStyle styleEight = firstSheet[1, 7].Style;
-            styleEight.Fill = new CellFill
+            firstSheet[1, 7].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 8].Value = "GEÇERLİ";
-            CellStyle styleNine = firstSheet[1, 8].Style;
-            styleNine.Fill = new CellFill
+            firstSheet[1, 8].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 9].Value = "DEPARTMAN ID";
-            CellStyle styleTen = firstSheet[1, 9].Style;
-            styleTen.Fill = new CellFill
+            firstSheet[1, 9].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             firstSheet[1, 10].Value = "STOK";
-            CellStyle styleEleven = firstSheet[1, 10].Style;
-            styleEleven.Fill = new CellFill
+            firstSheet[1, 10].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
@@ -169,15 +158,13 @@ namespace E_Commerce_Backoffice.Controllers
 
             //ikinci sheet
             secondSheet[0, 0].Value = "DEPARTMAN ID";
-            CellStyle styleSecondFirst = secondSheet[0, 0].Style;
-            styleSecondFirst.Fill = new CellFill
+            secondSheet[0, 0].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
             };
             secondSheet[0, 1].Value = "DEPARTMAN ADI";
-            CellStyle styleSecondSecond = secondSheet[0, 1].Style;
-            styleSecondSecond.Fill = new CellFill
+            secondSheet[0, 1].Style.Fill = new CellFill
             {
                 Pattern = FillPattern.Solid,
                 Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
@@ -189,8 +176,7 @@ namespace E_Commerce_Backoffice.Controllers
             foreach (ProductListingData pl in productList)
             {
                 firstSheet[rowIndex, 0].Value = pl.ProductDefinitionId;
-                CellStyle styleColumnFirstFirst = firstSheet[rowIndex, 0].Style;
-                styleColumnFirstFirst.Fill = new CellFill
+                firstSheet[rowIndex, 0].Style.Fill = new CellFill
                 {
                     Pattern = FillPattern.Solid,
                     Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
@@ -216,8 +202,7 @@ namespace E_Commerce_Backoffice.Controllers
             foreach (Department department in departmentList)
             {
                 secondSheet[rowIndex, 0].Value = department.Id;
-                CellStyle style = secondSheet[rowIndex, 0].Style;
-                style.Fill = new CellFill
+                secondSheet[rowIndex, 0].Style.Fill = new CellFill
                 {
                     Pattern = FillPattern.Solid,
                     Foreground = new Codaxy.Xlio.Color(new byte[] { 255, 255, 255, 0 })
