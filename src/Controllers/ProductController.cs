@@ -235,7 +235,7 @@ namespace E_Commerce_Backoffice.Controllers
                     string guid = Guid.NewGuid().ToString() + ".xlsx";
                     string path = Path.Combine(Server.MapPath("~/Content/excel-upload/"), guid);
                     excelFile.SaveAs(path);
-                    Workbook workbook = Workbook.ReadFile(Server.MapPath("~/Content/excel-upload/" + guid));
+                    Workbook workbook = Workbook.ReadFile(path);
                     Sheet firstSheet = workbook.Sheets[0];
 
                     while (firstSheet[rowIndex, 1].Value != null)
@@ -399,7 +399,7 @@ namespace E_Commerce_Backoffice.Controllers
 
                     using (Bitmap bimg = new System.Drawing.Bitmap(pathUploadFile))
                     {
-                        bimg.Save(Server.MapPath("~/Content/ProductImage/") + fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        bimg.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
                         bimg.Dispose();
 
                         if (System.IO.File.Exists(pathUploadFile) && _tempImageName.Length > 0)
